@@ -6,9 +6,7 @@ using HtmlAgilityPack;
 using System;
 using System.Text;
 using System.Drawing;
-using Android.Graphics.Drawables;
 using Android.Content;
-using Android.Media;
 using AndroidApp4.Controller;
 using System.Linq;
 using Android.Content.PM;
@@ -78,7 +76,7 @@ namespace AndroidApp4
 
             web_view.Settings.SetPluginState(WebSettings.PluginState.On);
             web_view.Settings.SetPluginState(WebSettings.PluginState.OnDemand);
-            web_view.SetWebChromeClient(new WebChromeClient());
+            web_view.SetWebChromeClient(new AlertableWebChromeClient());
             // Page scripts reach MyJSInterface through window.CSharp; only members marked
             // JavascriptInterface are callable.
             web_view.AddJavascriptInterface(new MyJSInterface(this,web_view), "CSharp");

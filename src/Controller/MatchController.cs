@@ -20,6 +20,7 @@ namespace AndroidApp4.Controller
         protected static readonly int DefaultPageSize = 6;
 
         /// <summary>
+        /// Lists the matches of both sites whose title holds keyWord, or all for an empty keyWord.
         /// Page numbers are 1-based. A pageIndex of 0 or less becomes 1, and a pageSize of 0 or
         /// less becomes DefaultPageSize.
         /// </summary>
@@ -29,15 +30,20 @@ namespace AndroidApp4.Controller
             DataModel<MatchModel> data = new DataModel<MatchModel>();
             data.pageIndex = pageIndex <= 0 ? 1 : pageIndex;
             data.pageSize = pageSize <= 0 ? DefaultPageSize : pageSize;
-            // Only the tructiepbongda listing is used here, so matches found only on xoilac are
-            // never paged.
-            var list = GetMacths();
+            // Both sites' listings, merged, so matches found only on xoilac are paged too.
+            var list = GetAllMacth();
             var listSorted = SortByDate(list);
+            // A keyword keeps only the matches whose title holds it, ignoring case.
+            data.keyword = keyWord;
+            if (!string.IsNullOrEmpty(keyWord))
+            {
+                listSorted = listSorted.Where(m => m.matchtitle != null && m.matchtitle.ToLower().Contains(keyWord.ToLower())).ToList();
+            }
             // The skip count is (pageIndex - 1) * pageSize. For example, page 3 with size 6 skips
             // 12 items and takes items 13 to 18.
             data.Items = listSorted.Skip(data.pageIndex * data.pageSize - data.pageSize).Take(data.pageSize);
             // The total counts only matches whose date falls in the six-day window, because
-            // SortByDate drops every other match.
+            // SortByDate drops every other match, and that hold the keyword.
             data.totalItem = listSorted.Count();
             result.code = 0;
             result.data = data;
@@ -221,8 +227,8 @@ namespace AndroidApp4.Controller
         /// <summary>
         /// Each match reads from a fixed set of child div elements. Child 0 holds the league, 1 the
         /// time and date, 2 the home team, 3 the title and featured style, 4 the away team, and 5
-        /// the live link. If the league, time, live link or home logo is missing, the whole match
-        /// is skipped.
+        /// the live link. If the league, time, live link, home logo or away logo is missing, the
+        /// whole match is skipped.
         /// </summary>
         private static List<MatchModel> GetMacths()
         {
@@ -300,9 +306,7 @@ namespace AndroidApp4.Controller
                         var arr = match.matchtitle.Split(new string[] { @" vs " }, StringSplitOptions.None);
                         // When the title has no " vs ", the away name repeats the whole title.
                         match.away = arr.Length > 1 ? arr[1] : arr[0];
-                        // This reads the logo from child 2, the home block, so in this case
-                        // away_logo is the same as home_logo.
-                        match.away_logo = children[2].Descendants("img").FirstOrDefault().Attributes["src"].Value.Trim();
+                        match.away_logo = children[4].Descendants("img").FirstOrDefault().Attributes["src"].Value.Trim();
                     }
 
                     match.livelink = children[5].Descendants("a").FirstOrDefault().Attributes["href"].Value.Trim();

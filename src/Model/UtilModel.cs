@@ -2,6 +2,20 @@ using Newtonsoft.Json;
 
 namespace AndroidApp4.Model
 {
+    internal enum ResultCode
+    {
+        resSuccess,  //Thông tin hợp lệ
+        resFailed    // thông tin không hợp lệ
+    }
+
+
+    public enum MATCH_LEVEL
+    {
+        Normal, //thường
+        Good,   //tốt
+        Super   //siêu phẩm
+    }
+
     public class UtilModel
     {
         /// <summary>

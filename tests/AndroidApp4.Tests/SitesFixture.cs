@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using Android.Webkit;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.Hosting;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace AndroidApp4.Tests
+{
+    /// <summary>
+    /// Starts the sites' stand-in on a loopback port, points the default proxy at it and starts the
+    /// app as the launcher does.
+    /// </summary>
+    public class SitesFixture : IDisposable
+    {
+        readonly WebApplication sites;
+
+        public SitesFixture()
+        {
+            sites = Sites.Program.Build(new[] { "--urls", "http://127.0.0.1:0" });
+            sites.Start();
+            HttpClient.DefaultProxy = new WebProxy(sites.Urls.First());
+            Page = Launcher.Program.Start(false);
+        }
+
+        public WebView Page { get; }
+
+        public void Dispose()
+        {
+            sites.StopAsync().Wait();
+        }
+
+        /// <summary>
+        /// The lines that the stand-in device prints while the action runs.
+        /// </summary>
+        public static List<string> Output(Action action)
+        {
+            var console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString().Split('\n').Select(l => l.TrimEnd('\r')).ToList();
+        }
+
+        /// <summary>
+        /// The JSON of the last call of the page's function among the URLs loaded.
+        /// </summary>
+        public static JObject Callback(List<string> output, string function)
+        {
+            var prefix = "LoadUrl javascript:" + function + "(\"";
+            var line = output.Last(l => l.StartsWith(prefix));
+            var b64 = line.Substring(prefix.Length, line.Length - prefix.Length - 2);
+            return JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(b64)));
+        }
+
+        public JObject Play(string function, string line)
+        {
+            return Callback(Output(() => Launcher.Program.Play(Page, line)), function);
+        }
+    }
+
+    [CollectionDefinition("Sites")]
+    public class SitesCollection : ICollectionFixture<SitesFixture>
+    {
+    }
+}
