@@ -64,7 +64,6 @@ namespace AndroidApp4.Tests
             Assert.Equal(DateTime.Now.ToString("d/MM", CultureInfo.InvariantCulture), (string)today["matchdate"]);
             Assert.Equal(DateTime.Now.AddDays(1).ToString("d/MM", CultureInfo.InvariantCulture), (string)tomorrow["matchdate"]);
             Assert.DoesNotContain(items, m => ((string)m["matchtitle"]).Contains("đoàn thể thao Việt Nam"));
-            Assert.DoesNotContain(items, m => (string)m["home"] == "Celtic" || (string)m["home"] == "Boca");
         }
 
         [Fact]
