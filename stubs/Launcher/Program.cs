@@ -42,8 +42,9 @@ namespace Launcher
 
         public static void Play(WebView webView, string line)
         {
-            if (Regex.IsMatch(line.Trim(), @"^\w+\.\w+\(")) webView.CallFromPage(line);
-            else webView.FollowLink(line.Trim());
+            line = line.Trim();
+            if (Regex.IsMatch(line, @"^\w+\.\w+\(")) webView.CallFromPage(line);
+            else webView.FollowLink(line);
         }
     }
 }

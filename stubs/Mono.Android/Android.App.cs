@@ -43,6 +43,7 @@ namespace Android.App
         public void SetContentView(int layoutResID)
         {
             var types = GetType().Assembly.GetTypes();
+            var viewTypes = typeof(Activity).Assembly.GetTypes();
             var layouts = types.First(t => t.FullName.EndsWith(".Resource+Layout"));
             var ids = types.First(t => t.FullName.EndsWith(".Resource+Id"));
             var name = layouts.GetFields().First(f => (int)f.GetRawConstantValue() == layoutResID).Name;
@@ -50,7 +51,7 @@ namespace Android.App
             views.Clear();
             foreach (var element in layout.Descendants())
             {
-                var viewType = typeof(Activity).Assembly.GetTypes().First(t => t.Name == element.Name.LocalName);
+                var viewType = viewTypes.First(t => t.Name == element.Name.LocalName);
                 var view = Activator.CreateInstance(viewType, this);
                 var id = (string)element.Attribute(XName.Get("id", AndroidXmlns));
                 if (id != null)

@@ -37,7 +37,7 @@ namespace AndroidApp4.Tests
             var b64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(url));
             Assert.Equal(new[] { "LoadUrl javascript:OpenAceStream(\"" + b64 + "\")", "" }, output);
 
-            output = SitesFixture.Output(() => Launcher.Program.Play(sites.Page, "CSharp.OpenAceStream(\"" + url + "\")"));
+            output = sites.Output("CSharp.OpenAceStream(\"" + url + "\")");
             Assert.Equal(new[] { "StartActivity action=android.intent.action.VIEW data=market://details?id=org.acestream.media.atv flags=0", "" }, output);
         }
 
@@ -45,10 +45,10 @@ namespace AndroidApp4.Tests
         public void AcestreamLinksGoToTheSystemAndOtherLinksLoadInTheWebView()
         {
             var url = "acestream://0000000000000000000000000000000000000001";
-            var output = SitesFixture.Output(() => Launcher.Program.Play(sites.Page, url));
+            var output = sites.Output(url);
             Assert.Equal(new[] { "StartActivity action=android.intent.action.VIEW data=" + url + " flags=0", "" }, output);
 
-            output = SitesFixture.Output(() => Launcher.Program.Play(sites.Page, "http://tructiepbongda.com/truc-tiep/1"));
+            output = sites.Output("http://tructiepbongda.com/truc-tiep/1");
             Assert.Equal("LoadUrl http://tructiepbongda.com/truc-tiep/1", output[0]);
             Assert.Equal(1, (int)SitesFixture.Callback(output, "GetMatchCallback")["data"]["pageIndex"]);
         }
@@ -56,7 +56,7 @@ namespace AndroidApp4.Tests
         [Fact]
         public void WatchTVShowsThatTheFeatureIsNotReady()
         {
-            var output = SitesFixture.Output(() => Launcher.Program.Play(sites.Page, "CSharp.WatchTV()"));
+            var output = sites.Output("CSharp.WatchTV()");
 
             Assert.Equal(new[] { "Toast Chức năng này chưa cập nhật!", "" }, output);
         }

@@ -66,9 +66,17 @@ namespace AndroidApp4.Tests
             return JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(b64)));
         }
 
+        /// <summary>
+        /// What the device prints while the launcher plays the line on the started page.
+        /// </summary>
+        public List<string> Output(string line)
+        {
+            return Output(() => Launcher.Program.Play(Page, line));
+        }
+
         public JObject Play(string function, string line)
         {
-            return Callback(Output(() => Launcher.Program.Play(Page, line)), function);
+            return Callback(Output(line), function);
         }
     }
 
