@@ -130,20 +130,23 @@ namespace AndroidApp4
             }
             else
             {
-                // Sleeps on the thread that calls OnPageFinished, holding that thread for 1.5
-                // seconds before the match fetch.
-                System.Threading.Thread.Sleep(1500);
+                // The wait and the fetch run on a worker thread, so the UI thread that calls
+                // OnPageFinished is not held; the result is posted back to the WebView.
+                new System.Threading.Thread(() =>
+                {
+                    System.Threading.Thread.Sleep(1500);
 
-                MatchController mc = new MatchController();
-                // First page of six matches with no keyword filter.
-                var result = mc.GetMatchs("", 1, 6);
-                // Base64 keeps quotes and line breaks in the JSON from breaking the string literal
-                // inside the javascript: URL; the page must decode it before parsing.
-                var js = @"GetMatchCallback(""" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(result)) + @""")";
+                    MatchController mc = new MatchController();
+                    // First page of six matches with no keyword filter.
+                    var result = mc.GetMatchs("", 1, 6);
+                    // Base64 keeps quotes and line breaks in the JSON from breaking the string literal
+                    // inside the javascript: URL; the page must decode it before parsing.
+                    var js = @"GetMatchCallback(""" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(result)) + @""")";
 
-                view.Post(() => {
-                    view.LoadUrl(@"javascript:" + js);
-                });
+                    view.Post(() => {
+                        view.LoadUrl(@"javascript:" + js);
+                    });
+                }).Start();
             }
         }
     }
@@ -270,7 +273,7 @@ namespace AndroidApp4
             }
             catch (Exception e)
             {
-
+                Toast.MakeText(context, e.Message, ToastLength.Short).Show();
             }
         }
 

@@ -27,26 +27,35 @@ namespace AndroidApp4.Controller
         public string GetMatchs(string keyWord, int pageIndex, int pageSize)
         {
             ResultModel result = new ResultModel();
+            // The code stays resFailed when the tructiepbongda page can't be loaded.
+            result.code = (int)ResultCode.resFailed;
             DataModel<MatchModel> data = new DataModel<MatchModel>();
             data.pageIndex = pageIndex <= 0 ? 1 : pageIndex;
             data.pageSize = pageSize <= 0 ? DefaultPageSize : pageSize;
-            // Both sites' listings, merged, so matches found only on xoilac are paged too.
-            var list = GetAllMacth();
-            var listSorted = SortByDate(list);
-            // A keyword keeps only the matches whose title holds it, ignoring case.
-            data.keyword = keyWord;
-            if (!string.IsNullOrEmpty(keyWord))
+            try
             {
-                listSorted = listSorted.Where(m => m.matchtitle != null && m.matchtitle.ToLower().Contains(keyWord.ToLower())).ToList();
+                // Both sites' listings, merged, so matches found only on xoilac are paged too.
+                var list = GetAllMacth();
+                var listSorted = SortByDate(list);
+                // A keyword keeps only the matches whose title holds it, ignoring case.
+                data.keyword = keyWord;
+                if (!string.IsNullOrEmpty(keyWord))
+                {
+                    listSorted = listSorted.Where(m => m.matchtitle != null && m.matchtitle.ToLower().Contains(keyWord.ToLower())).ToList();
+                }
+                // The skip count is (pageIndex - 1) * pageSize. For example, page 3 with size 6 skips
+                // 12 items and takes items 13 to 18.
+                data.Items = listSorted.Skip(data.pageIndex * data.pageSize - data.pageSize).Take(data.pageSize);
+                // The total counts only matches whose date falls in the six-day window, because
+                // SortByDate drops every other match, and that hold the keyword.
+                data.totalItem = listSorted.Count();
+                result.code = 0;
+                result.data = data;
             }
-            // The skip count is (pageIndex - 1) * pageSize. For example, page 3 with size 6 skips
-            // 12 items and takes items 13 to 18.
-            data.Items = listSorted.Skip(data.pageIndex * data.pageSize - data.pageSize).Take(data.pageSize);
-            // The total counts only matches whose date falls in the six-day window, because
-            // SortByDate drops every other match, and that hold the keyword.
-            data.totalItem = listSorted.Count();
-            result.code = 0;
-            result.data = data;
+            catch
+            {
+
+            }
             string myJsonString = UtilModel.ConvertObjectToString(result);
             return myJsonString;
         }
@@ -185,17 +194,25 @@ namespace AndroidApp4.Controller
         {
             ResultModel result = new ResultModel();
             result.code = (int)ResultCode.resFailed;
-            var list = GetLinkStream(link);
-            var listWeb = GetLinkWeb(link);
-            if (!string.IsNullOrEmpty(linkXoiLac))
+            try
             {
-                StreamInfo stream = new StreamInfo(3);
-                stream.link = linkXoiLac;
-                stream.name = "Bình luận Tiếng Việt";
-                list.Add(stream);
+                // The code stays resFailed when the match page can't be loaded.
+                var list = GetLinkStream(link);
+                var listWeb = GetLinkWeb(link);
+                if (!string.IsNullOrEmpty(linkXoiLac))
+                {
+                    StreamInfo stream = new StreamInfo(3);
+                    stream.link = linkXoiLac;
+                    stream.name = "Bình luận Tiếng Việt";
+                    list.Add(stream);
+                }
+                result.data = list.Concat(listWeb).ToList();
+                result.code = (int)ResultCode.resSuccess;
             }
-            result.data = list.Concat(listWeb).ToList();
-            result.code = (int)ResultCode.resSuccess;
+            catch
+            {
+
+            }
             string myJsonString = UtilModel.ConvertObjectToString(result);
             return myJsonString;
         }

@@ -18,8 +18,15 @@ namespace AndroidApp4.Tests
         [Fact]
         public void StartLoadsThePageThenPushesTheFirstSixMatches()
         {
-            var output = SitesFixture.Output(() => Launcher.Program.Start(false));
+            var held = TimeSpan.Zero;
+            var output = SitesFixture.Output(() =>
+            {
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                Launcher.Program.Start(false);
+                held = watch.Elapsed;
+            }, "GetMatchCallback");
 
+            Assert.True(held < TimeSpan.FromSeconds(1.5), "the UI thread waited for the matches");
             Assert.Equal("LoadUrl file:///android_asset/Match.html", output[0]);
             var result = SitesFixture.Callback(output, "GetMatchCallback");
             Assert.Equal(0, (int)result["code"]);
@@ -32,7 +39,8 @@ namespace AndroidApp4.Tests
         public void OpenAceStreamSendsTheLinkBackWhenInstalledElseOpensTheStore()
         {
             var url = "acestream://0000000000000000000000000000000000000001";
-            var installed = Launcher.Program.Start(true);
+            Android.Webkit.WebView installed = null;
+            SitesFixture.Output(() => installed = Launcher.Program.Start(true), "GetMatchCallback");
             var output = SitesFixture.Output(() => Launcher.Program.Play(installed, "CSharp.OpenAceStream(\"" + url + "\")"));
             var b64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(url));
             Assert.Equal(new[] { "LoadUrl javascript:OpenAceStream(\"" + b64 + "\")", "" }, output);
@@ -48,7 +56,7 @@ namespace AndroidApp4.Tests
             var output = sites.Output(url);
             Assert.Equal(new[] { "StartActivity action=android.intent.action.VIEW data=" + url + " flags=0", "" }, output);
 
-            output = sites.Output("http://tructiepbongda.com/truc-tiep/1");
+            output = sites.Output("http://tructiepbongda.com/truc-tiep/1", "GetMatchCallback");
             Assert.Equal("LoadUrl http://tructiepbongda.com/truc-tiep/1", output[0]);
             Assert.Equal(1, (int)SitesFixture.Callback(output, "GetMatchCallback")["data"]["pageIndex"]);
         }

@@ -48,6 +48,9 @@ namespace AndroidApp4.Tests
             Assert.Equal(1, (int)fallback["pageIndex"]);
             Assert.Equal(6, (int)fallback["pageSize"]);
             Assert.Equal(Titles(first), Titles(fallback));
+
+            var unreachable = SitesFixture.Callback(sites.OutputUnreachable("CSharp.GetMacths(\"\", 1, 6)"), "GetMatchCallback");
+            Assert.Equal(1, (int)unreachable["code"]);
         }
 
         [Fact]
@@ -99,6 +102,9 @@ namespace AndroidApp4.Tests
 
             var xoilacOnly = sites.Play("GetMatchDetailCallback", "CSharp.GetMatchDetail(\"\", \"http://live.xoilac.tv/kenh/11\")")["data"];
             Assert.Equal(3, (int)xoilacOnly.Single()["type"]);
+
+            var unreachable = sites.Play("GetMatchDetailCallback", "CSharp.GetMatchDetail(\"https://tructiepbongda.com/truc-tiep/0\", \"\")");
+            Assert.Equal(1, (int)unreachable["code"]);
         }
 
         [Fact]

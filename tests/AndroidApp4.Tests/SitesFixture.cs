@@ -20,13 +20,17 @@ namespace AndroidApp4.Tests
     public class SitesFixture : IDisposable
     {
         readonly WebApplication sites;
+        readonly WebProxy proxy;
 
         public SitesFixture()
         {
             sites = Sites.Program.Build(new[] { "--urls", "http://127.0.0.1:0" });
             sites.Start();
-            HttpClient.DefaultProxy = new WebProxy(sites.Urls.First());
-            Page = Launcher.Program.Start(false);
+            proxy = new WebProxy(sites.Urls.First());
+            HttpClient.DefaultProxy = proxy;
+            WebView page = null;
+            Output(() => page = Launcher.Program.Start(false), "GetMatchCallback");
+            Page = page;
         }
 
         public WebView Page { get; }
@@ -37,9 +41,10 @@ namespace AndroidApp4.Tests
         }
 
         /// <summary>
-        /// The lines that the stand-in device prints while the action runs.
+        /// The lines that the stand-in device prints while the action runs and, when pushed names a
+        /// page function, until a worker thread has called it (30 s at most).
         /// </summary>
-        public static List<string> Output(Action action)
+        public static List<string> Output(Action action, string pushed = null)
         {
             var console = Console.Out;
             var output = new StringWriter();
@@ -47,6 +52,11 @@ namespace AndroidApp4.Tests
             try
             {
                 action();
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                while (pushed != null && !output.ToString().Contains("LoadUrl javascript:" + pushed) && watch.Elapsed.TotalSeconds < 30)
+                {
+                    System.Threading.Thread.Sleep(50);
+                }
             }
             finally
             {
@@ -69,9 +79,26 @@ namespace AndroidApp4.Tests
         /// <summary>
         /// What the device prints while the launcher plays the line on the started page.
         /// </summary>
-        public List<string> Output(string line)
+        public List<string> Output(string line, string pushed = null)
         {
-            return Output(() => Launcher.Program.Play(Page, line));
+            return Output(() => Launcher.Program.Play(Page, line), pushed);
+        }
+
+        /// <summary>
+        /// What the device prints while it plays the line with both sites unreachable.
+        /// </summary>
+        public List<string> OutputUnreachable(string line)
+        {
+            var address = proxy.Address;
+            proxy.Address = new Uri("http://127.0.0.1:1");
+            try
+            {
+                return Output(line);
+            }
+            finally
+            {
+                proxy.Address = address;
+            }
         }
 
         public JObject Play(string function, string line)
