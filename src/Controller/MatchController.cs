@@ -35,7 +35,7 @@ namespace AndroidApp4.Controller
             try
             {
                 // Both sites' listings, merged, so matches found only on xoilac are paged too.
-                var list = GetAllMacth();
+                var list = GetAllMatchs();
                 var listSorted = SortByDate(list);
                 // A keyword keeps only the matches whose title holds it, ignoring case.
                 data.keyword = keyWord;
@@ -118,32 +118,32 @@ namespace AndroidApp4.Controller
         /// match, the tructiepbongda entry is kept and gets the xoilac link. Matches found on only
         /// one site are added as they are.
         /// </summary>
-        private static List<MatchModel> GetAllMacth()
+        private static List<MatchModel> GetAllMatchs()
         {
             List<MatchModel> listFinal = new List<MatchModel>();
             var listXoiLac = GetLinkWebXoiLac();
-            var listMacthStatus = GetMacths();
-            foreach (var xoiIlacItem in listXoiLac)
+            var listMatchStatus = GetMacths();
+            foreach (var xoiLacItem in listXoiLac)
             {
-                if (xoiIlacItem.IsNormal)
+                if (xoiLacItem.IsNormal)
                 {
-                    xoiIlacItem.IsNormal = false;
-                    xoiIlacItem.IsXoiLac = true;
+                    xoiLacItem.IsNormal = false;
+                    xoiLacItem.IsXoiLac = true;
                 }
                 try
                 {
-                    var match = CheckDuplicate(listMacthStatus, xoiIlacItem);
+                    var match = CheckDuplicate(listMatchStatus, xoiLacItem);
                     if (match != null)
                     {
-                        var idx = listMacthStatus.IndexOf(match);
+                        var idx = listMatchStatus.IndexOf(match);
                         // The matched entry is changed in place, so the Contains check below finds
                         // it and it is not added a second time.
-                        listMacthStatus[idx].XoiLacLink = xoiIlacItem.XoiLacLink;
-                        listFinal.Add(listMacthStatus[idx]);
+                        listMatchStatus[idx].XoiLacLink = xoiLacItem.XoiLacLink;
+                        listFinal.Add(listMatchStatus[idx]);
                     }
                     else
                     {
-                        listFinal.Add(xoiIlacItem);
+                        listFinal.Add(xoiLacItem);
                     }
                 }
                 catch
@@ -151,16 +151,16 @@ namespace AndroidApp4.Controller
 
                 }
             }
-            foreach (var macthStatusItem in listMacthStatus)
+            foreach (var matchStatusItem in listMatchStatus)
             {
                 try
                 {
                     // Contains uses reference equality unless MatchModel overrides Equals. Without
                     // an override, this check works only because merged entries are the same
-                    // objects as those in listMacthStatus.
-                    if (!listFinal.Contains(macthStatusItem))
+                    // objects as those in listMatchStatus.
+                    if (!listFinal.Contains(matchStatusItem))
                     {
-                        listFinal.Add(macthStatusItem);
+                        listFinal.Add(matchStatusItem);
                     }
                 }
                 catch
