@@ -239,10 +239,9 @@ namespace AndroidApp4
                 {
                     try
                     {
-                        Intent launchIntent = new Intent();
                         // Reached only when IsAppInstalled returned false, so the launch intent is
                         // normally null and the store path follows.
-                        launchIntent = context.PackageManager.GetLaunchIntentForPackage(code_app);
+                        Intent launchIntent = context.PackageManager.GetLaunchIntentForPackage(code_app);
                         if (launchIntent != null)
                         {
                             context.StartActivity(launchIntent);//null pointer check in case package name was not found

@@ -56,8 +56,7 @@ namespace AndroidApp4.Controller
             {
 
             }
-            string myJsonString = UtilModel.ConvertObjectToString(result);
-            return myJsonString;
+            return UtilModel.ConvertObjectToString(result);
         }
 
         /// <summary>
@@ -213,8 +212,7 @@ namespace AndroidApp4.Controller
             {
 
             }
-            string myJsonString = UtilModel.ConvertObjectToString(result);
-            return myJsonString;
+            return UtilModel.ConvertObjectToString(result);
         }
 
         /// <summary>
@@ -231,8 +229,7 @@ namespace AndroidApp4.Controller
                 result.code = (int)ResultCode.resSuccess;
             }
 
-            string myJsonString = UtilModel.ConvertObjectToString(result);
-            return myJsonString;
+            return UtilModel.ConvertObjectToString(result);
         }
 
 
@@ -252,7 +249,6 @@ namespace AndroidApp4.Controller
 
             HtmlAgilityPack.HtmlWeb web = new HtmlAgilityPack.HtmlWeb();
             var doc = web.Load(TRUC_TIEP_BONG_DA_URL, "GET");
-            var html = doc.DocumentNode.OuterHtml;
 
             var divsMatch = doc.DocumentNode.Descendants("div")
                        .Where(d =>
@@ -594,18 +590,13 @@ namespace AndroidApp4.Controller
         {
             try
             {
-                var dayNow = DateTime.Now.AddDays(dayFromNow).Day.ToString();
-                var monthNow = DateTime.Now.AddDays(dayFromNow).Month.ToString();
                 var dateParam = dateTime.Split('/');
 
-                var day = dateParam[0];
-                var month = dateParam[1];
+                var d1 = DateTime.Now.AddDays(dayFromNow).Day;
+                var m1 = DateTime.Now.AddDays(dayFromNow).Month;
 
-                var d1 = int.Parse(dayNow);
-                var m1 = int.Parse(monthNow);
-
-                var d2 = int.Parse(day);
-                var m2 = int.Parse(month);
+                var d2 = int.Parse(dateParam[0]);
+                var m2 = int.Parse(dateParam[1]);
                 return (d1 == d2) && (m1 == m2);
             }
             catch

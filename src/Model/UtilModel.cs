@@ -28,9 +28,7 @@ namespace AndroidApp4.Model
                 DateFormatString = "dd/MM/yyyy",
                 DateTimeZoneHandling = DateTimeZoneHandling.Utc
             };
-            string json = JsonConvert.SerializeObject(obj, settings);
-
-            return json;
+            return JsonConvert.SerializeObject(obj, settings);
         }
     }
 }
