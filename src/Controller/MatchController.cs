@@ -49,7 +49,7 @@ namespace AndroidApp4.Controller
                 // The total counts only matches whose date falls in the six-day window, because
                 // SortByDate drops every other match, and that hold the keyword.
                 data.totalItem = listSorted.Count();
-                result.code = 0;
+                result.code = (int)ResultCode.resSuccess;
                 result.data = data;
             }
             catch
