@@ -103,7 +103,7 @@ namespace AndroidApp4.Tests
             var xoilacOnly = sites.Play("GetMatchDetailCallback", "CSharp.GetMatchDetail(\"\", \"http://live.xoilac.tv/kenh/11\")")["data"];
             Assert.Equal(3, (int)xoilacOnly.Single()["type"]);
 
-            var unreachable = sites.Play("GetMatchDetailCallback", "CSharp.GetMatchDetail(\"https://tructiepbongda.com/truc-tiep/0\", \"\")");
+            var unreachable = SitesFixture.Callback(sites.OutputUnreachable("CSharp.GetMatchDetail(\"http://tructiepbongda.com/truc-tiep/0\", \"\")"), "GetMatchDetailCallback");
             Assert.Equal(1, (int)unreachable["code"]);
         }
 
